@@ -77,7 +77,9 @@ public static class Scenes
         GameObject hud = new GameObject("HUD");
         Set(logic, "pointsPlayer1", Add<TextMeshProUGUI>(hud, "PointsPlayer1"));
         Set(logic, "pointsPlayer2", Add<TextMeshProUGUI>(hud, "PointsPlayer2"));
-        Set(logic, "pauseText", Add<TextMeshProUGUI>(hud, "PauseText"));
+        TextMeshProUGUI pauseText = Add<TextMeshProUGUI>(hud, "PauseText");
+        pauseText.text = "Pause";
+        Set(logic, "pauseText", pauseText);
         Set(logic, "countDownText", Add<TextMeshProUGUI>(hud, "CountDown"));
 
         GameObject winCanvas = Canvas("WinCanvas");
