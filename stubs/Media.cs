@@ -121,7 +121,7 @@ namespace UnityEngine
         // Ints and floats are kept apart, each under "int " or "float " and its key.
         internal static Dictionary<string, string> values;
 
-        private static string File => Path.Combine(Application.persistentDataPath, "prefs");
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "prefs");
 
         private static Dictionary<string, string> Values
         {
@@ -129,8 +129,8 @@ namespace UnityEngine
             {
                 if (values == null)
                 {
-                    values = System.IO.File.Exists(File)
-                        ? System.IO.File.ReadAllLines(File).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
+                    values = File.Exists(FilePath)
+                        ? File.ReadAllLines(FilePath).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1])
                         : new Dictionary<string, string>();
                 }
                 return values;
@@ -165,7 +165,7 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            System.IO.File.WriteAllLines(File, Values.Select(p => p.Key + "\t" + p.Value));
+            File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
         }
     }
 }
@@ -203,7 +203,7 @@ namespace UnityEngine.Networking
         // Reads the file at once.
         public AsyncOperation SendWebRequest()
         {
-            if (!System.IO.File.Exists(path))
+            if (!File.Exists(path))
             {
                 error = "File not found: " + path;
             }
