@@ -42,11 +42,11 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             clock += Time.deltaTime;
             StartBehaviours();
-            foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()))
+            foreach (Rigidbody2D body in Active<Rigidbody2D>())
             {
                 body.transform.position += new Vector3(body.velocity.x, body.velocity.y) * Time.deltaTime;
             }
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started).ToList())
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => b.started).ToList())
             {
                 if (behaviour.gameObject.activeInHierarchy && objects.Contains(behaviour.gameObject))
                 {
@@ -88,16 +88,17 @@ namespace UnityEngine
 
         private static void StartBehaviours()
         {
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started).ToList())
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => !b.started).ToList())
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
             }
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours()
+        // The components of that type on objects active in hierarchy, in the order the objects were made.
+        internal static IEnumerable<T> Active<T>()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
         }
 
         // Awake for each behaviour of the object and its children once they are active in hierarchy.
