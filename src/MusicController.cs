@@ -77,8 +77,7 @@ public class MusicController : MonoBehaviour
             {
                 // The direct cast throws for any asset that is not an AudioClip. The catch logs it
                 // and skips it, so only clips reach the list.
-                AudioClip tempClip = (AudioClip)obj as AudioClip;
-                musicClips.Add(tempClip);
+                musicClips.Add((AudioClip)obj);
             }
             catch (System.Exception e)
             {
@@ -133,8 +132,7 @@ public class MusicController : MonoBehaviour
                 Debug.Log(uwr.error);
             else
             {
-                AudioClip tempMusicClip = DownloadHandlerAudioClip.GetContent(uwr);
-                musicClips.Add(tempMusicClip);
+                musicClips.Add(DownloadHandlerAudioClip.GetContent(uwr));
             }
         }
 
