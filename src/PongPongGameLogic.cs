@@ -54,7 +54,7 @@ public class PongPongGameLogic : MonoBehaviour
     /// The blocker moves between these y bounds and always restarts at the lower one.
     /// </summary>
     private const float extraBlockerMaxY = 4.4f;
-    private const float extraBlockerMinY = (-4.4f);
+    private const float extraBlockerMinY = -4.4f;
     /// <summary>
     /// +1 moves the blocker up and -1 moves it down; it flips at each bound and is never reset
     /// between points.
@@ -66,7 +66,7 @@ public class PongPongGameLogic : MonoBehaviour
     /// </summary>
     private bool moveExtraBlocker;
     private const float extraBlockerSpeed = 2.5f;
-    private Vector3 extraBlockerStartPosition = new Vector3(0f, -4.4f);
+    private Vector3 extraBlockerStartPosition = new Vector3(0f, extraBlockerMinY);
 
     [Header("Skins")]
     [SerializeField]
@@ -166,7 +166,7 @@ public class PongPongGameLogic : MonoBehaviour
 
         // WaitForSeconds and Time.deltaTime both use scaled time, so slow mode also stretches the
         // countdown: a 0.5 s wait takes about 0.67 s of real time at 0.75.
-        gameSpeed = (PlayerPrefsController.GetSlowMode()) ? 0.75f : 1f;
+        gameSpeed = PlayerPrefsController.GetSlowMode() ? 0.75f : 1f;
         Time.timeScale = gameSpeed;
 
         //check for extra blocker
