@@ -126,8 +126,7 @@ public static class Host
     // Presses the active control of that name.
     private static string Press<T>(string name, Action<T> press) where T : Component
     {
-        T control = Engine.Objects.Where(o => o.name == name && o.activeInHierarchy)
-            .Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+        T control = GameObject.Find(name)?.GetComponent<T>();
         if (control == null)
         {
             return Missing(typeof(T).Name.ToLowerInvariant(), name);
