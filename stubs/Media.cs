@@ -157,11 +157,6 @@ namespace UnityEngine
             return Values.TryGetValue("float " + key, out string value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
